@@ -1,0 +1,2 @@
+/* animation settings */
+public enum AnimateTipe { move, scale, rotate, fade, fadeCanvasGroupUI }

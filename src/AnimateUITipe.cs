@@ -1,0 +1,2 @@
+/* animation settings */
+public enum AnimateUITipe { move,scale, rotate, fade,fadeCanvasGroup, color, colorOutline }
