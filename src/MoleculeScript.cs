@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MoleculeScript : MonoBehaviour
+{
+    public int id;
+    public bool isCorrect;
+}
