@@ -86,7 +86,7 @@ public class RandomGamePlayManager : MonoBehaviour
             {
                 randIndex = Random.Range(0, AllMolecules.Length);
             }
-            molsId.Add(randIndex);
+            molsId.Add(AllMolecules[randIndex].GetComponent<MoleculeScript>().id);
         }
 
         List<int> molsIndex = new List<int>();
@@ -105,9 +105,10 @@ public class RandomGamePlayManager : MonoBehaviour
 
         for (int j = 0; j < totalMol[i]; j++)
         {
-            // The entries of molsId are used as indexes into AllMolecules here.
-            AllMolecules[molsId[j]].SetActive(true);
-            AllMolecules[molsId[j]].transform.position = pinPoints[molsIndex[j]].position;
+            // The entries of molsId are ids, so each molecule is found by its id in AllMolecules.
+            GameObject molecule = System.Array.Find(AllMolecules, m => m.GetComponent<MoleculeScript>().id == molsId[j]);
+            molecule.SetActive(true);
+            molecule.transform.position = pinPoints[molsIndex[j]].position;
         }
     }
 

@@ -69,7 +69,12 @@ public class GameTests
     [Fact]
     public void StageSetUp()
     {
-        Enter("GamePlay 1", stage: 3);
+        game.selectedStage = 3;
+        SceneManager.LoadScene("GamePlay 1");
+        var molecules = Find<RandomGamePlayManager>("GamePlay").AllMolecules;
+        // Ids need not be array positions: here they run backwards.
+        for (int i = 0; i < 6; i++) molecules[i].GetComponent<MoleculeScript>().id = 5 - i;
+        Engine.Frame();
         var shown = play.AllMolecules.Where(m => m.activeSelf).ToArray();
         Assert.Equal(play.totalMol[2], shown.Length);
         Assert.Contains(play.correctMols[2], shown);
