@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
-using DG.Tweening;
 using UnityEngine.SceneManagement;
 
 /// <summary>
