@@ -100,12 +100,9 @@ public class SoundEffectsHelper : MonoBehaviour
 	{
 		for (int i = 0; i < originalClip.Length; i++)
 		{
-			AudioSource sound;
-			{
-				sound = PlayClipAt(originalClip[i], transform.position);
-				sound.spatialBlend = 0; // makes the sound 2D
-				sound.volume = volume;
-			}
+			AudioSource sound = PlayClipAt(originalClip[i], transform.position);
+			sound.spatialBlend = 0; // makes the sound 2D
+			sound.volume = volume;
 
 			// Waits for the full length of each clip before starting the next, so the clips play
 			// back to back.
